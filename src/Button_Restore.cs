@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using CompleteProject;
 using Dortefen.PageFlow;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Dortefen.Utility;
-using UnityEngine.Serialization;
 
 [DisallowMultipleComponent]
 public class CustomMoveController : MonoBehaviour {

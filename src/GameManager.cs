@@ -8,7 +8,6 @@ using Dortefen.Sound;
 using Dortefen.Utility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// ゲームマネージャー
@@ -93,7 +92,7 @@ public class GameManager : SingletonBehaviour<GameManager>
         this.isGameOver = false;
 
         //プレイヤーの 生成処理
-        InstantiateManager.Instantiate(
+        InstantiateUtil.Instantiate(
             PolyVaderObjectManager.GetPlayerParent(),
             playerPrefab
         );
@@ -200,7 +199,7 @@ public class GameManager : SingletonBehaviour<GameManager>
             return;
         }
 
-        GameObject bullet = InstantiateManager.Instantiate(
+        GameObject bullet = InstantiateUtil.Instantiate(
             bulletParentObject,
             bulletPrefab
         );

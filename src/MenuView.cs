@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Dortefen.PageFlow;
 using Casual.Advertisements;
 using AudienceNetwork;
+using Dortefen.Utility;
 
 public class MenuView : SingletonBehaviour<MenuView>
 {
