@@ -144,7 +144,7 @@ public class WaveManager : SingletonBehaviour<WaveManager>
         }
 
         GameObject waveObj = InstantiateUtil.Instantiate(enemyParent, GetNowWaveList()[nowWave]);
-        nowWaveController = waveObj.GetComponentInChildren<WaveController>();
+        nowWaveController = waveObj.GetComponent<WaveController>();
         nowWaveController.Init();
     }
 }
