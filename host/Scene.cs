@@ -86,7 +86,8 @@ namespace Host
             entry.startScreenId = "Game";
             entry.startLogic = new TextAsset("") { name = nameof(FlowLogic_GameStart) };
             entry.automaticStart = false;
-            Add<ReviewManager>("ReviewManager");
+            // The store id that the scene's inspector sets (ReviewManager has no default).
+            typeof(ReviewManager).GetField("_androidID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Add<ReviewManager>("ReviewManager"), "com.example.game");
             Add<NotificationManager>("NotificationManager");
             Add<Purchaser>("Purchaser");
             Add<GameInitManager>("GameInitManager").verNo = VersionNo;

@@ -59,6 +59,7 @@ public class NotificationManager : SingletonBehaviour<NotificationManager>
     /// </summary>
     public void RequestNotificationPermition()
     {
+        Singleton<AndroidNotificationManager>.Instance.RequestPermission();
     }
 
     /// <summary>

@@ -125,7 +125,7 @@ public class PlayerController : SingletonBehaviour<PlayerController>
         }
         CommonData.StageThemePlayerColor colMap = CommonData.stageThemePlayerColorMap[UserData.nowStageThema];
 
-        var meshRenderer = playerObj.GetComponentInChildren<MeshRenderer>();
+        var meshRenderer = playerObj.GetComponentInChildren<MeshRenderer>(true);
         // The shared material is copied before recolouring, so other users of the same material
         // keep their colour.
         Material material = Instantiate(meshRenderer.sharedMaterial);
@@ -149,7 +149,7 @@ public class PlayerController : SingletonBehaviour<PlayerController>
         // so it shows under the other camera.
         var tmpScreenPos = PolyVaderObjectManager.GetUICameraObject().GetComponent<Camera>().WorldToScreenPoint(destroyParticleObj.transform.position);
         destroyParticleObj.transform.position = SingletonBehaviour<BackgroundCameraController>.Instance.GetBackgroundCamera().GetComponent<Camera>().ScreenToWorldPoint(tmpScreenPos);
-        destroyParticleObj.GetComponent<ParticleSystemRenderer>().material = GetComponentInChildren<MeshRenderer>().material;
+        destroyParticleObj.GetComponent<ParticleSystemRenderer>().material = GetComponentInChildren<MeshRenderer>(true).material;
         destroyParticleObj.SetActive(true);
         SingletonBehaviour<TimeManager>.Instance.Slowmotion(slowmotionTime, minTimeScale);
     }

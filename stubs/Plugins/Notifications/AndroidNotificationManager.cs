@@ -34,6 +34,14 @@ public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
     }
 
     /// <summary>
+    /// 通知の許可を求める (the device answers at once; printed)
+    /// </summary>
+    public void RequestPermission()
+    {
+        Console.WriteLine("notification: permission requested");
+    }
+
+    /// <summary>
     /// 予約済みの通知を全て取り消す
     /// </summary>
     public void CancelAllLocalNotifications()

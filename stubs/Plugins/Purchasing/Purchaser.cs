@@ -38,11 +38,11 @@ namespace CompleteProject
             {
                 UserData.isAdDeletePurchased = true;
                 SaveDataManager.SaveIsAdDeletePurchased(true);
-                message = "Purchases restored.";
+                message = Dortefen.Localize.Localization.Get("restore_purchases_done");
             }
             else
             {
-                message = "No purchases to restore.";
+                message = Dortefen.Localize.Localization.Get("restore_purchases_none");
             }
             Console.WriteLine("store: " + message);
 
