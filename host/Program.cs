@@ -106,7 +106,7 @@ namespace Host
                 text.AppendLine(string.Format("stage {0}{1} theme {2}: enemies {3} (hp {4}), player {5}, record {6}",
                     waves.GetNowWave() + 1, UserData.isHellMode ? " hell" : "", UserData.nowStageThema,
                     wave.GetNowEnemyCount(), string.Join(" ", wave.GetComponentsInChildren<EnemyController>().Where(e => e.IsTarget() && !e.IsDead()).Select(e => e.NowHP)),
-                    player == null ? "down" : "hp " + player.NowHP, UserData.ReachedMaxLevel + 1));
+                    player == null ? "down" : "hp " + player.NowHP, (long)UserData.ReachedMaxLevel + 1));
             }
             return text.ToString();
         }

@@ -20,6 +20,8 @@ namespace Game.Tests
         public void Dispose()
         {
             UserData.isHellMode = false;
+            UserData.ReachedMaxLevelNormal = 0;
+            UserData.nowStageThema = CommonData.StageTheme.Noon;
             AdManager.Instance.IsAdReady = true;
         }
 
@@ -33,13 +35,19 @@ namespace Game.Tests
 
         static Color ColorOf(Component c) => c.GetComponentInChildren<MeshRenderer>(true).sharedMaterial.color;
 
-        /// <summary>Hides the wave, so a shot flies to the upper reflector and back onto the player.</summary>
-        static void MissAndGetHit(Play play)
+        /// <summary>Hides the wave's enemies, so nothing stands in a shot's way.</summary>
+        static void HideWave()
         {
             foreach (EnemyController enemy in Enemies())
             {
                 enemy.gameObject.SetActive(false);
             }
+        }
+
+        /// <summary>A shot that hits nothing flies to the upper reflector and back onto the player.</summary>
+        static void MissAndGetHit(Play play)
+        {
+            HideWave();
             play.Tap("TapArea");
             play.Wait(1.2f);
         }
@@ -244,10 +252,7 @@ namespace Game.Tests
         public void ShotLeavesAReflectorAtTheMirrorAngle(float reflectorAngle, float expected)
         {
             using var play = Edit();
-            foreach (EnemyController enemy in Enemies())
-            {
-                enemy.gameObject.SetActive(false);
-            }
+            HideWave();
             var wall = new GameObject("Wall") { tag = "Reflector", layer = 11 };
             wall.transform.eulerAngles = new Vector3(0f, 0f, reflectorAngle);
             wall.AddComponent<BoxCollider2D>().size = new Vector2(4f, 0.1f);
