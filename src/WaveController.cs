@@ -47,9 +47,6 @@ public class WaveController : MonoBehaviour
         foreach (EnemyController controller in transform.GetComponentsInChildren<EnemyController>())
         {
             enemiesObjects.Add(controller.gameObject);
-            // Enemies stay hidden until ShowEnemy runs, either called directly or after
-            // LATE_SHOW_TIME seconds.
-            controller.gameObject.SetActive(false);
             // Only target enemies count toward enemyCountMax; other children are subtracted here.
             // Example: 5 children with 2 non-targets give a maximum of 3.
             if (!controller.IsTarget())
@@ -64,6 +61,9 @@ public class WaveController : MonoBehaviour
             {
                 SingletonBehaviour<WaveManager>.Instance.SetEnemyMaterialColor(controller.gameObject, controller.MaxHP, enemyMaxHp);
             }
+            // Enemies stay hidden until ShowEnemy runs, either called directly or after
+            // LATE_SHOW_TIME seconds.
+            controller.gameObject.SetActive(false);
         }
         lateShowCount = 0;
         isShown = false;

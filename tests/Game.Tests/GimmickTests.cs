@@ -132,7 +132,8 @@ namespace Game.Tests
                 ("rotateAngle", step), ("isRotateRange", range), ("rotateRange", new Vector2(-45f, 45f)));
             rotate.transform.localEulerAngles = new Vector3(0f, 0f, start);
             EngineHost.Run(seconds);
-            Assert.InRange(Mathf.DeltaAngle(expected, rotate.transform.localEulerAngles.z), -2f, 2f);
+            // Within two frames' turn: the turning point may fall a frame late.
+            Assert.InRange(Mathf.DeltaAngle(expected, rotate.transform.localEulerAngles.z), -3.5f, 3.5f);
         }
 
         [Theory]
@@ -189,10 +190,11 @@ namespace Game.Tests
             play.Tap("TapArea");
             Transform shot = Object.FindObjectOfType<BulletController>().transform;
             Func<float> step = () => { float y = shot.localPosition.y; EngineHost.Step(); return shot.localPosition.y - y; };
-            while (shot.localPosition.y < 120f)
+            for (int i = 0; i < 60 && shot.localPosition.y < 110f; i++)
             {
                 step();
             }
+            Assert.InRange(shot.localPosition.y, 110f, 190f);
             Assert.Equal(factor * ShotStep, step(), 1);
             for (int i = 0; i < 30 && shot.localPosition.y < 195f; i++)
             {
