@@ -622,6 +622,9 @@ public class GameManager : SingletonBehaviour<GameManager>
             //リトライごとの処理
             SingletonBehaviour<ArmorManager>.Instance.AddRetryCount();
 
+            //コンティニュー回数をリセット（1プレイにつき1回）
+            SetNowContinueCount(0);
+
             //リトライの解析イベントを送る
             AnalyticsStageRetryEvent();
 

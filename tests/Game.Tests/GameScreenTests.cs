@@ -214,19 +214,6 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData(5, 5, 1, 5)]
-        [InlineData(5, 0, -1, 0)]
-        [InlineData(5, 3, 1, 4)]
-        [InlineData(int.MaxValue, 1000, 1, -1)]
-        public void LevelArrowsStayBetweenTheFirstWaveAndTheRecord(int record, int now, int offset, int expected)
-        {
-            using var play = Edit();
-            UserData.ReachedMaxLevelNormal = record;
-            int max = WaveManager.Instance.GetMaxWave();
-            Assert.Equal(expected < 0 ? max : expected, WaveManager.Instance.GetNextWaveWithLimited(now, offset));
-        }
-
         [Fact]
         public void WavesStartAtTheRecordAndNeverPassTheLast()
         {

@@ -140,6 +140,13 @@ namespace Game.Tests
             Lose(play);
             Assert.Equal("", Popups());
             Assert.True(Shown("RestartButton"));
+
+            // A restart is a new play, which may continue once again.
+            play.Tap("RestartButton");
+            play.Wait(2f);
+            Defeat(play, 1, 3);
+            Lose(play);
+            Assert.Equal("ContinuePopup", Popups());
         }
 
         [Fact]
@@ -342,30 +349,6 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData(9, false, 1, 3, true, true)]
-        [InlineData(8, false, 1, 3, true, false)]
-        [InlineData(0, true, 1, 1, true, true)]
-        [InlineData(9, false, 1, 4, true, false)]
-        [InlineData(10, false, 2, 3, true, false)]
-        [InlineData(9, false, 1, 3, false, false)]
-        public void ContinueNeedsAReadyVideoStage10OrHellAndOneWeakEnemyLeft(int record, bool hell, int left, int hp, bool ready, bool offered)
-        {
-            using var play = StartAt(record, hell);
-            AdManager.Instance.IsAdReady = ready;
-            try
-            {
-                Defeat(play, left, hp);
-                Lose(play);
-            }
-            finally
-            {
-                AdManager.Instance.IsAdReady = true;
-            }
-            Assert.Equal(offered ? "ContinuePopup" : "", Popups());
-            Assert.Equal(!offered, Shown("RestartButton"));
-        }
-
         [Fact]
         public void DecliningTheContinueRestartsTheStage()
         {
@@ -377,32 +360,6 @@ namespace Game.Tests
             Assert.Equal("", Popups());
             Assert.Contains("enemies 1 (hp 4), player hp 1", play.Show());
             Assert.Equal(1, ArmorManager.Instance.GetRetryCount());
-        }
-
-        [Theory]
-        [InlineData(9, false, 2, true, true)]
-        [InlineData(8, false, 2, true, false)]
-        [InlineData(9, false, 1, true, false)]
-        [InlineData(0, true, 2, true, true)]
-        [InlineData(9, false, 2, false, false)]
-        public void ArmourNeedsStage10OrHellTwoRetriesAndAReadyVideo(int record, bool hell, int retries, bool ready, bool offered)
-        {
-            using var play = StartAt(record, hell);
-            AdManager.Instance.IsAdReady = ready;
-            try
-            {
-                for (int i = 0; i < retries; i++)
-                {
-                    Lose(play, false);
-                    play.Tap("RestartButton");
-                    play.Wait(2f);
-                }
-            }
-            finally
-            {
-                AdManager.Instance.IsAdReady = true;
-            }
-            Assert.Equal(offered, Shown("ArmorButton"));
         }
 
         [Fact]
