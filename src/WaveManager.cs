@@ -111,7 +111,7 @@ public class WaveManager : SingletonBehaviour<WaveManager>
         }
         Color color = Color.Lerp(colMap.GetEnemyColorMin(), colMap.GetEnemyColorMax(), rate);
 
-        // Inactive children are included, because enemies are hidden until the wave is shown.
+        // Inactive children are included, so a hidden enemy's view is coloured too.
         foreach (MeshRenderer meshRenderer in obj.GetComponentsInChildren<MeshRenderer>(true))
         {
             // Each renderer gets its own copy, so enemies with different HP keep their colours.

@@ -113,7 +113,6 @@ namespace Dortefen.Sound
             }
             bgmSource.clip = clip;
             bgmSource.loop = loop;
-            bgmSource.volume = bgmVolume;
             bgmSource.Play();
         }
 
@@ -134,7 +133,7 @@ namespace Dortefen.Sound
         public void PlaySE(string name, bool loop = false)
         {
             Init();
-            if (loop && FindPlayingSe(name, true) != null)
+            if (loop && FindPlayingSe(name) != null)
             {
                 return;
             }
@@ -146,7 +145,6 @@ namespace Dortefen.Sound
             AudioSource source = GetFreeSeSource();
             source.clip = clip;
             source.loop = loop;
-            source.volume = seVolume;
             source.Play();
         }
 
@@ -185,11 +183,11 @@ namespace Dortefen.Sound
             return clip;
         }
 
-        private AudioSource FindPlayingSe(string name, bool loop)
+        private AudioSource FindPlayingSe(string name)
         {
             foreach (AudioSource source in seSourceList)
             {
-                if (source.isPlaying && source.loop == loop && source.clip != null && source.clip.name == name)
+                if (source.isPlaying && source.loop && source.clip != null && source.clip.name == name)
                 {
                     return source;
                 }
