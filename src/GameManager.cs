@@ -385,6 +385,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 
             //演出を止める
             SingletonBehaviour<EffectManager>.Instance.DestroyEffect(EffectManager.EffectType.BlockClear);
+            SingletonBehaviour<EffectManager>.Instance.DestroyEffect(EffectManager.EffectType.StageClear);
 
             // Runs inside the fade callback, after the theme has been chosen, so the next wave
             // appears behind the fade.
@@ -455,9 +456,6 @@ public class GameManager : SingletonBehaviour<GameManager>
     /// </summary>
     void SetNextLevel()
     {
-        // Retry counts apply per stage and are cleared before the wave advances.
-        SingletonBehaviour<ArmorManager>.Instance.RetryCountReset();
-
         //ウェーブを更新
         SingletonBehaviour<WaveManager>.Instance.ProgressNextWave(1);
 
@@ -479,6 +477,9 @@ public class GameManager : SingletonBehaviour<GameManager>
         }
         // The value logged is the record, not the wave that was entered.
         Debug.Log("next Wave:" + UserData.ReachedMaxLevel);
+
+        // Retry counts apply per stage and are cleared after the first-clear event has sent them.
+        SingletonBehaviour<ArmorManager>.Instance.RetryCountReset();
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ public class MenuView : SingletonBehaviour<MenuView>
 	}
 
 	private void UpdateDisplay() {
-		this.nowIsHellMode = UserData.isHellMode;
+		this.nowIsHellMode = SingletonBehaviour<WaveManager>.Instance.IsNowWaveHellMode();
 		this.nowWave = SingletonBehaviour<WaveManager>.Instance.GetNowWave();
 		// An offset of zero still passes the wave through the limit check.
 		this.ChangeViewLevel(0);

@@ -19,12 +19,6 @@ public class ShareManager : SingletonBehaviour<ShareManager>
     private const string FacebookShareUrl = "https://www.facebook.com/sharer/sharer.php?quote=";
 
     /// <summary>
-    /// 1x1 blank PNG written in place of the screen image, since no screen is rendered here.
-    /// </summary>
-    private static readonly byte[] placeholderPng = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
-
-    /// <summary>
     /// スクリーンショットを撮り、保存後にコールバックを呼ぶ
     /// The shot is taken at the end of the frame, so what the caller showed for it is on screen.
     /// </summary>
@@ -37,8 +31,8 @@ public class ShareManager : SingletonBehaviour<ShareManager>
     {
         yield return new WaitForEndOfFrame();
 
+        ScreenCapture.CaptureScreenshot(ScreenshotFileName);
         string path = Path.Combine(Application.persistentDataPath, ScreenshotFileName);
-        File.WriteAllBytes(path, placeholderPng);
         Debug.Log("screenshot: " + path);
 
         if (callback != null)

@@ -19,7 +19,8 @@ public class UpperReflectorController : SingletonBehaviour<UpperReflectorControl
     private const float NextStageMoveTime = 0.5f;
 
     private const float TutorialMoveTime = 2.0f;
-    private float TutorialMoveFromPositionY;
+    // Just above the UI camera's top edge (orthographic size 6.67), so the reflector slides down into place.
+    private float TutorialMoveFromPositionY = 7.0f;
     private const float TutorialMoveDelayTime = 2.0f;
 
     private const float TutorialFadeTime = 0.5f;

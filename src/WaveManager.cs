@@ -22,6 +22,9 @@ public class WaveManager : SingletonBehaviour<WaveManager>
     /// <summary>配置中のウェーブ</summary>
     private WaveController nowWaveController;
 
+    /// <summary>配置中のウェーブがヘルモードのものか</summary>
+    private bool isNowWaveHellMode;
+
     /// <summary>
     /// 初期化
     /// Places the record wave of the current mode, or the last wave once everything is cleared.
@@ -51,6 +54,15 @@ public class WaveManager : SingletonBehaviour<WaveManager>
     public int GetNowWave()
     {
         return nowWave;
+    }
+
+    /// <summary>
+    /// 配置中のウェーブがヘルモードのものか
+    /// The menu compares it with UserData.isHellMode, which a mode switch changes before the wave is rebuilt.
+    /// </summary>
+    public bool IsNowWaveHellMode()
+    {
+        return isNowWaveHellMode;
     }
 
     /// <summary>
@@ -143,6 +155,7 @@ public class WaveManager : SingletonBehaviour<WaveManager>
             Destroy(child.gameObject);
         }
 
+        isNowWaveHellMode = UserData.isHellMode;
         GameObject waveObj = InstantiateUtil.Instantiate(enemyParent, GetNowWaveList()[nowWave]);
         nowWaveController = waveObj.GetComponent<WaveController>();
         nowWaveController.Init();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Time, Application, Screen, Debug, LayerMask and SceneManager, with the settings the start sets.
+// Stand-in for the Unity engine: Time, Application, Screen, ScreenCapture, Debug, LayerMask and SceneManager, with the settings the start sets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +67,17 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 750;
         public static int height { get; set; } = 1334;
+    }
+
+    /// <summary>Screenshots. Nothing is drawn, so the file is a 1x1 blank PNG.</summary>
+    public static class ScreenCapture
+    {
+        static readonly byte[] blankPng = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+        /// <summary>Writes the screenshot to the file name, relative to persistentDataPath as on a device.</summary>
+        public static void CaptureScreenshot(string filename) =>
+            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), blankPng);
     }
 
     /// <summary>Log output, written to standard error.</summary>

@@ -74,7 +74,7 @@ namespace Game.Tests
         public void Job2_FirstStartSlidesTheReflectorInAndSavesTheTutorialOnce()
         {
             using var play = new Play().Start(seconds: 3f);
-            Assert.InRange(Find("UpperReflector").position.y, 0.1f, 5f);
+            Assert.InRange(Find("UpperReflector").position.y, 5.3f, 7f);
             play.Tap("TapArea");
             Assert.Equal(0, Find("ShotParent").childCount);
             Assert.False(SaveDataManager.LoadFirstTutorial());
@@ -120,9 +120,13 @@ namespace Game.Tests
         public void Job4_ClearingTheWaveMovesOnAndSavesTheRecord()
         {
             using var play = new Play().Start();
+            MissAndGetHit(play);
+            play.Tap("RestartButton");
+            play.Wait(2f);
             float cameraZ = Find("BackgroundCamera").localPosition.z;
             play.Tap("TapArea");
             play.Wait(2f);
+            Assert.Contains("analytics: event Clear / 0001 / Normal / 1", play.Output);
             Assert.True(Find("UpperReflector").position.y < 5f);
             Assert.Contains("text StageNo: 2", play.Show());
             Assert.Equal(1, SaveDataManager.LoadReachedMaxLevelNormal());

@@ -104,6 +104,7 @@ namespace Game.Tests
             Assert.Equal("", Popups());
             Assert.Equal(31, Stage);
             Assert.NotEqual(theme, UserData.nowStageThema);
+            Assert.DoesNotContain(EngineHost.AllObjects, o => o.name.StartsWith("StageClearEffect"));
         }
 
         [Fact]
@@ -164,6 +165,7 @@ namespace Game.Tests
 
             play.Tap("ArmorButton");
             play.Wait(1f);
+            Assert.Contains("ad: UnityAdsMovie watched", play.Output);
             Assert.Contains("player hp 2", play.Show());
             Assert.True(SaveDataManager.LoadIsArmorGetPressed());
         }
@@ -396,6 +398,7 @@ namespace Game.Tests
         [InlineData(10, new[] { "LevelDownButton", "LevelUpButton" }, false)]
         [InlineData(10, new[] { "LevelDownButton" }, true)]
         [InlineData(50, new[] { "HellModeButton" }, true)]
+        [InlineData(50, new[] { "HellModeButton", "SettingButton", "SettingsCloseButton" }, true)]
         public void ClosingTheMenuRebuildsTheStageOnlyWhenTheStageOrModeChanged(int record, string[] taps, bool rebuilt)
         {
             using var play = Menu(StartAt(record));
