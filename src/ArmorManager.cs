@@ -72,12 +72,12 @@ public class ArmorManager : SingletonBehaviour<ArmorManager>
     }
 
     /// <summary>
-    /// The countdown runs only for players who have pressed the armor button before; first-time
-    /// players see the button with no timer.
+    /// The countdown runs only while the button is shown, for players who have pressed it before;
+    /// first-time players see the button with no timer.
     /// </summary>
     public void SetActiveArmorGetButton(bool canShow)
     {
-        isCountDownActive = isArmorGetPressed;
+        isCountDownActive = isArmorGetPressed && canShow;
         if (canShow)
         {
             nowExistTime = 0.0f;

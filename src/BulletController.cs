@@ -57,7 +57,7 @@ public class BulletController : MonoBehaviour {
             float angle = GetReflectAngle(coll);
 
             // 角度が変化していなければ何もしない
-            if (Mathf.RoundToInt(angle) == Mathf.RoundToInt(transform.eulerAngles.z)) {
+            if (Mathf.RoundToInt(Mathf.DeltaAngle(angle, transform.eulerAngles.z)) == 0) {
                 return;
             }
             // 弾の角度変更

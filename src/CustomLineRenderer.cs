@@ -61,13 +61,12 @@ public class CustomLineRenderer : MonoBehaviour {
         }
 
         lineRenderer = gameObject.GetComponent<LineRenderer>();
-        material.color = color;
         lineRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
         lineRenderer.receiveShadows = false;
         lineRenderer.useWorldSpace = false;
-        // Copied so each line gets its own material, while the shared asset's color is still
-        // changed above.
+        // Copied so each line gets its own material, and only the copy takes the color.
         lineRenderer.material = new Material(material);
+        lineRenderer.sharedMaterial.color = color;
         lineRenderer.SetWidth(BLOCK_LINE_VALUE, BLOCK_LINE_VALUE);
     }
     // 線の頂点座標を設定

@@ -124,6 +124,7 @@ public class EnemyController : MonoBehaviour
 			//回転しながら形状を変える
 			this.isShapeChangeRotating = true;
 			this.isShapeChangeBeforeEnd = false;
+			this.nowRotate = 0f;
 			SingletonBehaviour<EnemyDamegeSoundPlayManager>.Instance.PlayEnemyDamegeSe();
 		}
 	}

@@ -46,6 +46,11 @@ public class GameUIContaintsView : SingletonBehaviour<GameUIContaintsView>
 	/// </summary>
 	private bool isShowMenuPopup;
 
+	/// <summary>
+	/// The running delayed fade-in of the menu button, kept so that it can be stopped.
+	/// </summary>
+	private Coroutine showMenuFadeInCoroutine;
+
 	[SerializeField]
 	private Text tapToRestartText;
 
@@ -129,9 +134,7 @@ public class GameUIContaintsView : SingletonBehaviour<GameUIContaintsView>
 		this.tapToRestartText.color = CommonUtil.SetColor ( this.tapToRestartText.color.r, this.tapToRestartText.color.g, this.tapToRestartText.color.b, 0.0f);
 	}
 	public void HideMenuButton(bool isShowMenuPopup) {
-		// A new coroutine object is passed here, so this call does not end the coroutine already
-		// running.
-		StopCoroutine(ShowMenuFadeInCoroutine());
+		StopShowMenuFadeInCoroutine();
 
 		this.isShowMenuPopup = isShowMenuPopup;
 		this.menuButtonObject.SetActive(false);
@@ -198,7 +201,8 @@ public class GameUIContaintsView : SingletonBehaviour<GameUIContaintsView>
 		// The menu button stays hidden for the whole animation and comes back after
 		// NextStageAnimationEndTime.
 		this.menuButtonObject.SetActive( false);
-		StartCoroutine(ShowMenuFadeInCoroutine());
+		StopShowMenuFadeInCoroutine();
+		this.showMenuFadeInCoroutine = StartCoroutine(ShowMenuFadeInCoroutine());
 
 		this.stageMaskFadeOutTween.ResetToBeginning ();
 		this.stageMaskFadeOutTween.enabled = true;
@@ -229,6 +233,14 @@ public class GameUIContaintsView : SingletonBehaviour<GameUIContaintsView>
 				animationAfterCallback();
 			}
 		});
+	}
+
+	private void StopShowMenuFadeInCoroutine()
+	{
+		if (this.showMenuFadeInCoroutine != null)
+		{
+			StopCoroutine(this.showMenuFadeInCoroutine);
+		}
 	}
 
 	private  IEnumerator ShowMenuFadeInCoroutine()

@@ -93,10 +93,8 @@ public class MoveController : MonoBehaviour {
 					this.moveTime -= distance / this.moveSpeed;
 					this.beforePathPosition = this.pathPositions[this.pathPositionIndex];
 					if (this.loopType == LoopType.PingPong) {
-						if (this.pathPositionIndex == 0 && this.isLoopDirectionForward) {
-							// At index 0 going forward the index is set to Length, and the wrap
-							// below sets it back to 0 for the next leg.
-							this.pathPositionIndex = this.pathPositions.Length;
+						// The direction turns at the last point and again at point 0.
+						if (this.pathPositionIndex == this.pathPositions.Length - 1 && this.isLoopDirectionForward) {
 							this.isLoopDirectionForward = false;
 						} else if (this.pathPositionIndex == 0 && !this.isLoopDirectionForward) {
 							this.pathPositionIndex = 0;

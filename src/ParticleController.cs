@@ -39,13 +39,12 @@ public class ParticleController : MonoBehaviour
 
     void OnEnable()
     {
-        if (isColorChangeOnly)
+        // On the first activation Start begins the cycle, so only a later re-enable starts it here.
+        if (isColorChangeOnly || childObj == null)
         {
             return;
         }
 
-        // Start and OnEnable can both begin a cycle on the first activation, so two loops may run
-        // side by side.
         StartCoroutine(ParticleWorking());
     }
 

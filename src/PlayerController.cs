@@ -54,6 +54,7 @@ public class PlayerController : SingletonBehaviour<PlayerController>
 
         isShapeChangeRotating = false;
         isShapeChangeBeforeEnd = false;
+        nowRotate = 0;
 
         InstantiateTriangle();
         InstantiateDestroyParticle();
@@ -69,6 +70,7 @@ public class PlayerController : SingletonBehaviour<PlayerController>
 
         isShapeChangeRotating = false;
         isShapeChangeBeforeEnd = false;
+        nowRotate = 0;
 
         InstantiateTriangle();
         InstantiateDestroyParticle();
@@ -88,6 +90,7 @@ public class PlayerController : SingletonBehaviour<PlayerController>
 
         isShapeChangeRotating = false;
         isShapeChangeBeforeEnd = false;
+        nowRotate = 0;
 
         gameObject.SetActive(false);
 

@@ -59,11 +59,11 @@ public class RotateController : MonoBehaviour
                 // gives 0.5 s per direction.
                 float rotateTime = Mathf.Abs(360f / rotateSpeed / (360f / rotateOverTargetMult));     // 回転時間（向きを変更するタイミングを計算するために使用）
                 rotateTimer += Time.deltaTime;
-                Vector3 changeAngle = targetTransform.localEulerAngles;
+                Vector3 changeAngle = Vector3.zero;
                 if (isRotateDirectionClockwise)
                 {
                     // Only z is set to the frame delta. Rotate applies the whole vector, so x and
-                    // y are meant to be zero here.
+                    // y stay zero here.
                     changeAngle.z = -rotateSpeed * Time.deltaTime;
                 }
                 else
@@ -79,7 +79,7 @@ public class RotateController : MonoBehaviour
             }
             else
             {
-                Vector3 changeAngle = targetTransform.localEulerAngles;
+                Vector3 changeAngle = Vector3.zero;
                 changeAngle.z = -rotateSpeed * Time.deltaTime;
                 targetTransform.Rotate(changeAngle);
             }

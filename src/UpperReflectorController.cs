@@ -33,7 +33,7 @@ public class UpperReflectorController : SingletonBehaviour<UpperReflectorControl
     private void Awake()
     {
         targetReflector = transform;
-        defaultUiPosition = targetReflector.position;
+        defaultUiPosition = targetReflector.localPosition;
         targetReflectorView.SetActive(false);
     }
 

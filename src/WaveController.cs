@@ -127,7 +127,7 @@ public class WaveController : MonoBehaviour
     {
         foreach (EnemyController controller in transform.GetComponentsInChildren<EnemyController>())
         {
-            Destroy(controller);
+            Destroy(controller.gameObject);
         }
     }
 

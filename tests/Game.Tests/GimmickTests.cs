@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Dortefen.Sound;
+using Dortefen.Utility;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -83,14 +85,15 @@ namespace Game.Tests
 
         [Theory]
         // Along (0,0) (60,0) (60,60) and back to (0,0) takes 3.41 s; 240 steps (4 s) go 35.1 further:
-        // Loop starts the path again, PingPong runs it backward from the last point.
-        [InlineData("Loop", 35.1f, 0f)]
-        [InlineData("PingPong", 24.8f, 24.8f)]
-        public void MoveControllerPathLoops(string loop, float ex, float ey)
+        // Loop starts the path again. PingPong turns at the last point and at the first: 315 steps go
+        // out to (60,60), back to (0,0) and 75 out again.
+        [InlineData("Loop", 240, 35.1f, 0f)]
+        [InlineData("PingPong", 315, 60f, 15f)]
+        public void MoveControllerPathLoops(string loop, int steps, float ex, float ey)
         {
             var points = new[] { Vector3.zero, new Vector3(60f, 0f, 0f), new Vector3(60f, 60f, 0f) };
             MoveController move = Make<MoveController>(Vector3.zero, ("moveType", "Path"), ("loopType", loop), ("pathPositions", points));
-            EngineHost.Run(239f / 60f);
+            EngineHost.Run((steps - 1) / 60f);
             AssertNear(new Vector3(ex, ey, 0f), move.transform.localPosition);
         }
 
@@ -115,10 +118,10 @@ namespace Game.Tests
         }
 
         [Theory]
-        // Smooth, endless: clockwise at 90 a second.
-        [InlineData(true, 90f, 0f, false, 0f, 1f, -90f)]
+        // Smooth, endless: clockwise at 90 a second. Smooth turns only about z, so a tilt about x stays.
+        [InlineData(true, 90f, 0f, false, 0f, 1f, -90f, 30f)]
         // Smooth within -45..45 from 45: 1 s down to -45, then half a second back up.
-        [InlineData(true, 90f, 0f, true, 45f, 1.5f, 0f)]
+        [InlineData(true, 90f, 0f, true, 45f, 1.5f, 0f, 30f)]
         // Stepped, endless: 30 degrees clockwise every 30/60 s.
         [InlineData(false, 60f, 30f, false, 0f, 1.25f, -60f)]
         // Stepped within -45..45, 45 degrees each second: from the upper bound it turns clockwise
@@ -126,14 +129,15 @@ namespace Game.Tests
         [InlineData(false, 45f, 45f, true, 45f, 1.5f, 0f)]
         [InlineData(false, 45f, 45f, true, -45f, 1.5f, 0f)]
         [InlineData(false, 45f, 45f, true, 45f, 4.5f, 45f)]
-        public void RotateControllerTurnsSmoothOrSteppedWithinItsRange(bool smooth, float speed, float step, bool range, float start, float seconds, float expected)
+        public void RotateControllerTurnsSmoothOrSteppedWithinItsRange(bool smooth, float speed, float step, bool range, float start, float seconds, float expected, float tilt = 0f)
         {
             RotateController rotate = Make<RotateController>(Vector3.zero, ("rotateSpeed", speed), ("isSmoothRotate", smooth),
                 ("rotateAngle", step), ("isRotateRange", range), ("rotateRange", new Vector2(-45f, 45f)));
-            rotate.transform.localEulerAngles = new Vector3(0f, 0f, start);
+            rotate.transform.localEulerAngles = new Vector3(tilt, 0f, start);
             EngineHost.Run(seconds);
             // Within two frames' turn: the turning point may fall a frame late.
             Assert.InRange(Mathf.DeltaAngle(expected, rotate.transform.localEulerAngles.z), -3.5f, 3.5f);
+            Assert.Equal(tilt, rotate.transform.localEulerAngles.x, 1);
         }
 
         [Theory]
@@ -201,6 +205,22 @@ namespace Game.Tests
                 step();
             }
             Assert.Equal(factor == 0f ? 0f : ShotStep, step(), 1);
+        }
+
+        [Fact]
+        public void AFireworkBurstsOnceACycle()
+        {
+            // A cycle waits a random 0.2 to 1 s, bursts with one sound and waits for the burst to end,
+            // so no two of its sounds play at once.
+            using var play = new Play().Start(new Scene.Options { editWave = 0 }, 0.1f);
+            InstantiateUtil.Instantiate(EffectManager.Instance.gameObject, "Effects/Firework");
+            int most = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                play.Wait(1f / 60f);
+                most = Math.Max(most, SoundManager.Instance.GetComponents<AudioSource>().Count(s => s.isPlaying && s.clip.name == "se_hanabi"));
+            }
+            Assert.Equal(1, most);
         }
 
         [Fact]

@@ -173,20 +173,28 @@ namespace Game.Tests
         [Fact]
         public void Job11_MenuChangesTheStageWithinTheRecordAndRebuildsOnClose()
         {
-            using var play = Menu(StartAt(5));
+            using var play = Menu(StartAt(11));
             Assert.Equal("MenuPopup", Popups());
             Assert.False(Shown("MenuButton"));
             Assert.Contains("ad: Footer hidden", play.Output);
             Assert.False(Shown("HellModeButton"));
-            Assert.Equal("6", Text("NowLevelText"));
+            Assert.Equal("12", Text("NowLevelText"));
 
             play.Tap("LevelDownButton");
             play.Tap("LevelDownButton");
-            Assert.Equal("4", Text("NowLevelText"));
+            Assert.Equal("10", Text("NowLevelText"));
             play.Tap("MenuCloseButton");
-            play.Wait(5f);
+            play.Wait(1f);
             Assert.Equal("", Popups());
-            Assert.Equal(4, Stage);
+            Assert.Equal(10, Stage);
+
+            // Stage 10 cleared before the stage-in animation ends: the menu button stays under the popup.
+            Defeat(play);
+            play.Wait(1f);
+            Assert.Equal("StageClearPopup", Popups());
+            Assert.False(Shown("MenuButton"));
+            Next(play);
+            play.Wait(3f);
             Assert.True(Shown("MenuButton"));
         }
 
