@@ -11,9 +11,8 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 1, 2, 3, 4, 7, 8, 18 and 22: the game screen from the scene that host/ builds (the first wave is one
-    /// enemy of HP 1 straight above the player, the third a column led by an enemy of HP 2 or more), then the
-    /// rules they rest on.
+    /// The game screen from the scene that host/ builds (the first wave is one enemy of HP 1 straight above
+    /// the player, the third a column led by an enemy of HP 2 or more), then the rules it rests on.
     /// </summary>
     public class GameScreenTests : IDisposable
     {
@@ -53,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job1_StartCreatesTheSaveOpensTheFirstStageAndResumesAtTheRecord()
+        public void StartCreatesTheSaveOpensTheFirstStageAndResumesAtTheRecord()
         {
             using var play = new Play().Start();
             Assert.True(SaveDataManager.HasSaveData());
@@ -71,7 +70,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job2_FirstStartSlidesTheReflectorInAndSavesTheTutorialOnce()
+        public void FirstStartSlidesTheReflectorInAndSavesTheTutorialOnce()
         {
             using var play = new Play().Start(seconds: 3f);
             Assert.InRange(Find("UpperReflector").position.y, 5.3f, 7f);
@@ -91,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job3_ShotFliesUpAndLowersTheFirstEnemyInItsPath()
+        public void ShotFliesUpAndLowersTheFirstEnemyInItsPath()
         {
             using var play = Edit(2);
             WaveController wave = WaveManager.Instance.GetNowWaveControllerObject();
@@ -117,7 +116,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job4_ClearingTheWaveMovesOnAndSavesTheRecord()
+        public void ClearingTheWaveMovesOnAndSavesTheRecord()
         {
             using var play = new Play().Start();
             MissAndGetHit(play);
@@ -139,7 +138,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job7_ShotReturningOntoThePlayerEndsThePlay()
+        public void ShotReturningOntoThePlayerEndsThePlay()
         {
             using var play = new Play().Start();
             MissAndGetHit(play);
@@ -153,7 +152,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job8_RestartRebuildsTheSameWaveAndCountsTheRetry()
+        public void RestartRebuildsTheSameWaveAndCountsTheRetry()
         {
             using var play = new Play().Start();
             MissAndGetHit(play);
@@ -167,7 +166,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job18_EditScenePlaysThePlacedWave()
+        public void EditScenePlaysThePlacedWave()
         {
             using var play = Edit(2);
             var list = (GameObject[])typeof(WaveManager).GetField("normalWaveList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WaveManager.Instance);
@@ -180,7 +179,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job22_ThemeColoursTheBackgroundPlayerAndEnemies()
+        public void ThemeColoursTheBackgroundPlayerAndEnemies()
         {
             using var play = new Play().Start(new Scene.Options { debugFields = { "setStageTheme", "selectStageTheme=Night" } });
             Assert.Contains("theme Night", play.Show());

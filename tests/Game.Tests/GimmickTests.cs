@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 21: the gimmicks of the waves (moving, rotating and scaling parts, portals, speed zones,
+    /// The gimmicks of the waves (moving, rotating and scaling parts, portals, speed zones,
     /// blinds) follow the rules their comments give.
     /// </summary>
     public class GimmickTests : IDisposable
@@ -27,7 +27,7 @@ namespace Game.Tests
         public void Dispose() => EngineHost.UnloadScene();
 
         [Fact]
-        public void Job21_TheMixWaveMovesItsPartsWithinTheirRanges()
+        public void TheMixWaveMovesItsPartsWithinTheirRanges()
         {
             using var play = new Play().Start(new Scene.Options { editWave = MixWave }, 0.5f);
             Transform circle = Object.FindObjectOfType<MoveController>().transform;

@@ -21,7 +21,7 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// Job 19: the page-flow buttons and the back stack, moving between test screens from the game
+    /// The page-flow buttons and the back stack, moving between test screens from the game
     /// that host/ starts.
     /// </summary>
     public class PageFlowTests
@@ -63,7 +63,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job19_FlowButtonsMoveBetweenScreensAndBackFlowReturns()
+        public void FlowButtonsMoveBetweenScreensAndBackFlowReturns()
         {
             using var play = Start();
             Press(play, Button<PageFlowButton>("A"));

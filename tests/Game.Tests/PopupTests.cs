@@ -13,7 +13,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 5, 6, 9 to 17: the popups and services, from the scene that host/ builds.
+    /// The popups and services, from the scene that host/ builds.
     /// </summary>
     public class PopupTests
     {
@@ -87,7 +87,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job05_TenthStageRewardShowsTheStageAndTheVideoLeadsToTheNextStage()
+        public void TenthStageRewardShowsTheStageAndTheVideoLeadsToTheNextStage()
         {
             using var play = StartAt(29);
             var theme = UserData.nowStageThema;
@@ -108,7 +108,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job06_AllClearPopupRecordsTheLastWavePlusOne()
+        public void AllClearPopupRecordsTheLastWavePlusOne()
         {
             using var play = StartAt(99);
             Defeat(play, 0);
@@ -124,7 +124,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job09_ContinueShowsTheVideoAndThePlayerRisesOncePerPlay()
+        public void ContinueShowsTheVideoAndThePlayerRisesOncePerPlay()
         {
             using var play = StartAt(9);
             Defeat(play, 1, 3);
@@ -151,7 +151,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job10_ArmourRaisesThePlayerToHp2AfterTwoRetries()
+        public void ArmourRaisesThePlayerToHp2AfterTwoRetries()
         {
             using var play = StartAt(9);
             for (int i = 0; i < 2; i++)
@@ -171,7 +171,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job11_MenuChangesTheStageWithinTheRecordAndRebuildsOnClose()
+        public void MenuChangesTheStageWithinTheRecordAndRebuildsOnClose()
         {
             using var play = Menu(StartAt(11));
             Assert.Equal("MenuPopup", Popups());
@@ -199,7 +199,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job12_SettingsMuteSwitchLanguageLinksLicenceAndRestore()
+        public void SettingsMuteSwitchLanguageLinksLicenceAndRestore()
         {
             using var play = Menu(StartAt(0, options: new Scene.Options { isIos = true }));
             play.Tap("SettingButton");
@@ -237,7 +237,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job13_LeaderboardShowsTheBoardWhenSignedInElseSignsIn()
+        public void LeaderboardShowsTheBoardWhenSignedInElseSignsIn()
         {
             GameCenterServiceManager.Instance.CanSignIn = false;
             try
@@ -256,7 +256,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job14_MenuShareTakesAScreenshotThenOpensTheSharePages()
+        public void MenuShareTakesAScreenshotThenOpensTheSharePages()
         {
             using var play = Menu(StartAt(0));
             Press("MenuTwitterButton");
@@ -273,7 +273,7 @@ namespace Game.Tests
         [Theory]
         [InlineData(false, "https://play.google.com/store/apps/details?id=com.example.game")]
         [InlineData(true, "https://apps.apple.com/app/id")]
-        public void Job15_StoreButtonOpensTheStorePage(bool ios, string url)
+        public void StoreButtonOpensTheStorePage(bool ios, string url)
         {
             using var play = Menu(StartAt(0, options: new Scene.Options { isIos = ios }));
             play.Tap("StoreButton");
@@ -281,7 +281,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job16_ReviewPopupOpensTheReviewPageAndMovesOn()
+        public void ReviewPopupOpensTheReviewPageAndMovesOn()
         {
             using var play = StartAt(19);
             Defeat(play);
@@ -295,7 +295,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job17_PauseSchedulesFourLocalizedRemindersAndResumeCancelsThem()
+        public void PauseSchedulesFourLocalizedRemindersAndResumeCancelsThem()
         {
             using var play = StartAt(9, options: new Scene.Options { language = SystemLanguage.Japanese });
             EngineHost.SendApplicationPause(true);
@@ -314,7 +314,7 @@ namespace Game.Tests
             Assert.Contains("notification: permission requested", play.Output);
         }
 
-        // ---- the rules the jobs rest on ----
+        // ---- the rules the popups rest on ----
 
         [Theory]
         [InlineData(19, false, false, "ReviewPopup")]

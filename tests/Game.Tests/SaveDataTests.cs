@@ -10,7 +10,7 @@ using K = SaveDataManager.SaveKeyConst;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 20: the save data (SaveDataManager over encrypted PlayerPrefs).
+    /// The save data (SaveDataManager over encrypted PlayerPrefs).
     /// </summary>
     public class SaveDataTests
     {
@@ -35,7 +35,7 @@ namespace Game.Tests
         static string[] AllKeys => typeof(K).GetFields().Select(f => (string)f.GetValue(null)).ToArray();
 
         [Fact]
-        public void Job20_StartCreatesAnEncryptedSaveAndAnOtherVersionKeepsTheRecord()
+        public void StartCreatesAnEncryptedSaveAndAnOtherVersionKeepsTheRecord()
         {
             using (var play = new Play().Start())
             {
