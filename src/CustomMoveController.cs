@@ -147,9 +147,9 @@ public class CustomMoveController : MonoBehaviour {
                                      CommonUtil.SetVector3(0f, 0f, targetTransform.localScale.z);
         // Going forward, the target angle is applied at once; going backward, only on arrival.
         if (isLoopDirectionForward) {
-            var laserAngle = targetTransform.localEulerAngles;
-            laserAngle.z = targetAngle;
-            targetTransform.localEulerAngles = laserAngle;
+            var eulerAngles = targetTransform.localEulerAngles;
+            eulerAngles.z = targetAngle;
+            targetTransform.localEulerAngles = eulerAngles;
         }
 
         if (moveTime >= endTime) {
@@ -161,9 +161,9 @@ public class CustomMoveController : MonoBehaviour {
             targetTransform.localScale = CommonUtil.SetVector3(targetScale.x,
                                                                targetScale.y, targetTransform.localScale.z);
             if (!isLoopDirectionForward) {
-                var laserAngle = targetTransform.localEulerAngles;
-                laserAngle.z = targetAngle;
-                targetTransform.localEulerAngles = laserAngle;
+                var eulerAngles = targetTransform.localEulerAngles;
+                eulerAngles.z = targetAngle;
+                targetTransform.localEulerAngles = eulerAngles;
             }
             // 次のインデックスを格納
             if (isLoopDirectionForward) {

@@ -54,10 +54,10 @@ public class RotateController : MonoBehaviour
         {
             if (isRotateRange)
             {
-                float rotateOverTargetMult = rotateRange.y - rotateRange.x;
+                float rotateRangeWidth = rotateRange.y - rotateRange.x;
                 // Time to sweep the range: range / speed. Example: a range of 90 at 180 deg/s
                 // gives 0.5 s per direction.
-                float rotateTime = Mathf.Abs(360f / rotateSpeed / (360f / rotateOverTargetMult));     // 回転時間（向きを変更するタイミングを計算するために使用）
+                float rotateTime = Mathf.Abs(360f / rotateSpeed / (360f / rotateRangeWidth));     // 回転時間（向きを変更するタイミングを計算するために使用）
                 rotateTimer += Time.deltaTime;
                 Vector3 changeAngle = Vector3.zero;
                 if (isRotateDirectionClockwise)
@@ -129,16 +129,16 @@ public class RotateController : MonoBehaviour
 
     private void CheckDirection()
     {
-        Vector3 rotateAngle = targetTransform.localEulerAngles;
-        rotateAngle = ConvertWithin180Degree(rotateAngle);
+        Vector3 currentAngle = targetTransform.localEulerAngles;
+        currentAngle = ConvertWithin180Degree(currentAngle);
 
         // Rounded to whole degrees, because stepped angles read back from Euler angles carry float
         // error and may miss the exact bound.
-        int rotateAngleZ = Mathf.RoundToInt(rotateAngle.z);
+        int currentAngleZ = Mathf.RoundToInt(currentAngle.z);
         int rotateRangeMin = Mathf.RoundToInt(rotateRange.x);
         int rotateRangeMax = Mathf.RoundToInt(rotateRange.y);
 
-        if(rotateAngleZ <= rotateRangeMin || rotateAngleZ >= rotateRangeMax)
+        if(currentAngleZ <= rotateRangeMin || currentAngleZ >= rotateRangeMax)
         {
             isRotateDirectionClockwise = !isRotateDirectionClockwise;
         }
@@ -146,16 +146,16 @@ public class RotateController : MonoBehaviour
 
     private void FirstCheckDirection()
     {
-        Vector3 rotateAngle = targetTransform.localEulerAngles;
-        rotateAngle = ConvertWithin180Degree(rotateAngle);
+        Vector3 currentAngle = targetTransform.localEulerAngles;
+        currentAngle = ConvertWithin180Degree(currentAngle);
 
         // The direction points away from whichever bound the start angle sits on. Strictly inside
         // the range, it stays clockwise.
-        if (rotateAngle.z < rotateRange.x || Mathf.Approximately(rotateAngle.z, rotateRange.x))
+        if (currentAngle.z < rotateRange.x || Mathf.Approximately(currentAngle.z, rotateRange.x))
         {
             isRotateDirectionClockwise = false;
         }
-        else if (rotateAngle.z > rotateRange.y || Mathf.Approximately(rotateAngle.z, rotateRange.y))
+        else if (currentAngle.z > rotateRange.y || Mathf.Approximately(currentAngle.z, rotateRange.y))
         {
             isRotateDirectionClockwise = true;
         }
