@@ -300,11 +300,10 @@ public class BulletController : MonoBehaviour {
 
         // 入射角ではなく現在の向きにして計算
         // 反射面の法線ベクトル算出
-        var angleset = angle;
         // Sin for x and cos for y measures the angle from up, matching the shot's transform.up
         // heading.
-        var x = 1 * Mathf.Sin(angleset * Mathf.Deg2Rad);
-        var y = 1 * Mathf.Cos(angleset * Mathf.Deg2Rad);
+        var x = 1 * Mathf.Sin(angle * Mathf.Deg2Rad);
+        var y = 1 * Mathf.Cos(angle * Mathf.Deg2Rad);
         normal = CommonUtil.SetVector3(
             x,
             y,

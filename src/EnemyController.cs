@@ -167,8 +167,8 @@ public class EnemyController : MonoBehaviour
 		if (this.maxHP <= 0) {
 			return false;
 		}
-		// Anything with a non-default wall type is a reflector, not an enemy, even with HP.
-		if (this.wallType != default(WaveData.ObjectType)) {
+		// Anything with a wall type other than Enemy is a reflector, not an enemy, even with HP.
+		if (this.wallType != WaveData.ObjectType.Enemy) {
 			return false;
 		}
 		return true;

@@ -189,7 +189,7 @@ public class GameUIContaintsView : SingletonBehaviour<GameUIContaintsView>
 		if(!isInstant)
         {
 			// The sound effect is timed to the move animation, and an instant start plays none.
-			CoroutineExtention.CallWaitForSeconds( this, 1.3f, () =>
+			this.CallWaitForSeconds( 1.3f, () =>
 			{
 				SingletonBehaviour<SoundPlayManager>.Instance.PlaySeNexStage();
 			});

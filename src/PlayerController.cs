@@ -162,7 +162,7 @@ public class PlayerController : SingletonBehaviour<PlayerController>
     /// </summary>
     private void InstantiateDestroyParticle()
     {
-        GameObject particlePrefab = ResourcesLoadUtil.GetGameObj(string.Format("Game/PlayerDestroyParticle"));
+        GameObject particlePrefab = ResourcesLoadUtil.GetGameObj("Game/PlayerDestroyParticle");
         destroyParticleObj = InstantiateUtil.Instantiate(gameObject, particlePrefab);
         destroyParticleObj.transform.eulerAngles = particlePrefab.transform.eulerAngles;
         destroyParticleObj.SetActive(false);

@@ -337,7 +337,6 @@ public static class SaveDataManager
         string _json = PlayerPrefsX.GetEncriptString(key, EncriptPassword);
         // The type must be one JsonUtility can deserialize, such as a class or struct marked
         // Serializable.
-        T _obj = JsonUtility.FromJson<T>(_json);
-        return _obj;
+        return JsonUtility.FromJson<T>(_json);
     }
 }
